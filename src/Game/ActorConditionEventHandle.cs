@@ -1,0 +1,46 @@
+using System.Collections.Generic;
+
+namespace Landador.Game
+{
+
+    /// <summary>
+    /// Keeps one result callback per name. A later registration replaces the earlier one.
+    /// </summary>
+    public class ActorConditionEventHandle
+    {
+        private Dictionary<string, ActorResultEvent> actorValueEvents;
+
+        public int Count { get => actorValueEvents.Count; }
+        public ActorConditionEventHandle()
+        {
+            actorValueEvents = new Dictionary<string, ActorResultEvent>();
+        }
+        /// <summary>
+        /// 条件验证
+        /// </summary>
+        public object GetResult(string eventName, object[] args)
+        {
+            if (actorValueEvents.TryGetValue(eventName, out ActorResultEvent handle))
+            {
+                // An unknown name returns null, which callers turn into a default value.
+                return handle(new ActorParams(args));
+            }
+            return null;
+        }
+        public void RegisterResult(string eventName, ActorResultEvent action)
+        {
+            actorValueEvents.TryGetValue(eventName, out ActorResultEvent handle);
+            // Assignment overwrites any earlier callback; the value looked up is not used.
+            actorValueEvents[eventName] = action;
+        }
+
+        public void UnregisterResult(string eventName)
+        {
+            if (actorValueEvents.TryGetValue(eventName, out ActorResultEvent handle))
+            {
+                actorValueEvents.Remove(eventName);
+            }
+        }
+
+    }
+}
