@@ -1,4 +1,3 @@
-using Landador.Property;
 using System.Collections.Generic;
 using UnityEngine;
 

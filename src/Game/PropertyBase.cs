@@ -28,7 +28,7 @@ namespace Landador.Game
         /// again, so the first caller's handler remains the only one. A same-named property of
         /// another type yields null here.
         /// </summary>
-        public FloatProperty CreateFloatProperty(string propertyName, float val, System.Action<float> onValueChanged)
+        public FloatProperty CreateFloatProperty(string propertyName, float val, System.Action<float> onValueChanged = null)
         {
             var property = GetProperty<FloatProperty>(propertyName);
             if (properties.TryGetValue(propertyName, out var p))
@@ -48,7 +48,7 @@ namespace Landador.Game
         /// If the name exists, it is returned unchanged. Both val and onValueChanged are ignored in
         /// that case.
         /// </summary>
-        public BoolProperty CreateBoolProperty(string propertyName, bool val, System.Action<bool> onValueChanged)
+        public BoolProperty CreateBoolProperty(string propertyName, bool val, System.Action<bool> onValueChanged = null)
         {
             var property = GetProperty<BoolProperty>(propertyName);
 
