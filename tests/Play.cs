@@ -49,11 +49,11 @@ namespace Landador.Tests
         protected static string Text(string name) => Find<TMPro.TextMeshProUGUI>(name).text;
 
         /// <summary>
-        /// The colour of each placed cube, by its cell.
+        /// The colour of each cube that holds a cell, by its cell.
         /// </summary>
         protected static Dictionary<Vector2Int, ColorType> Board()
         {
-            return Find("Cubes").transform.Cast<Transform>().Select(t => t.gameObject)
+            return Find("Cubes").transform.Cast<Transform>().Select(t => t.gameObject).Where(cube => cube.GetVar<bool>("isOccupied"))
                 .ToDictionary(cube => cube.GetVar<Vector2Int>("occupiedGrid"), cube => cube.GetVar<ColorType>("colorType"));
         }
 

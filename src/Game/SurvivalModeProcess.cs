@@ -60,6 +60,7 @@ namespace Landador.Game
             {
                 CreateMoreCubes();
                 ResetStep();
+                AddRound();
             }
         }
 
