@@ -101,8 +101,12 @@ namespace Landador.Tests
             return output.ToString();
         }
 
+        /// <summary>
+        /// Stops a game still running, as GameControl would, and runs out its animations.
+        /// </summary>
         public void Dispose()
         {
+            Landador.Event.EventMgr.Inst.Dispatch(Landador.Event.EventEnum.StopGame);
             Engine.Run(3);
         }
     }
