@@ -34,7 +34,7 @@ namespace Landador.Game
             if (properties.TryGetValue(propertyName, out var p))
             {
                 property = p as FloatProperty;
-                property.ResetValue(val);
+                property?.ResetValue(val);
                 return property;
             }
 
