@@ -29,8 +29,12 @@ namespace Landador.Tests
             ['y'] = new Color(1, 1, 0),
         };
 
+        /// <summary>
+        /// Loads the scene with a seeded Random, so that random boards are the same every run.
+        /// </summary>
         protected static void Load(string scene)
         {
+            UnityEngine.Random.InitState(1);
             Scenes.Register();
             SceneManager.LoadScene(scene);
             Engine.Frame();
