@@ -75,7 +75,7 @@ namespace Landador.Tests
         }
 
         [Fact]
-        public void TheBackgroundRunsItsTimeFasterOnAClickTakesTheColourAndFollowsTheGame()
+        public void TheBackgroundRunsItsTimeFasterOnAClickOrALevelTakesTheColourAndFollowsTheGame()
         {
             Load("GameScene");
             var shader = Find<BackgroundShaderTime>("Background");
@@ -101,6 +101,10 @@ namespace Landador.Tests
             Wait(1.1f);
             Assert.Equal(0, shader.blur.color.a);
             Assert.Equal(0.5f, material.GetFloat("_WaveHeight"));
+
+            Do("press Start");
+            Wait(0.4f);
+            Assert.InRange(shader.speed, 1.8f, 2);
         }
 
         [Fact]

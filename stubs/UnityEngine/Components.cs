@@ -8,7 +8,6 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5;
 
         /// <summary>
@@ -176,11 +175,6 @@ namespace UnityEngine
         {
             isPlaying = true;
             Console.WriteLine($"[sound] {clip?.name} plays{(loop ? ", looping," : "")} at volume {volume}");
-        }
-
-        public void Stop()
-        {
-            isPlaying = false;
         }
 
         public void PlayOneShot(AudioClip oneShot)

@@ -27,7 +27,6 @@ namespace UnityEngine.UI
 {
     public class Image : Behaviour
     {
-        public Sprite sprite;
         public Color color = Color.white;
     }
 
