@@ -104,7 +104,7 @@ namespace UnityEngine
         /// </summary>
         private static List<Component> Live()
         {
-            return All().Where(go => go.activeInHierarchy).SelectMany(go => go.components).Where(IsLive).ToList();
+            return All().SelectMany(go => go.components).Where(IsLive).ToList();
         }
 
         private static bool IsLive(Component c) => c.awoken && !c.destroyed && c.gameObject.activeInHierarchy && (c is not Behaviour b || b.enabled);
