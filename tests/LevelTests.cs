@@ -45,6 +45,22 @@ namespace Landador.Tests
         }
 
         [Fact]
+        public void TheLevelLabelReplacesItsWholeNumberPastNine()
+        {
+            var levels = new Texture2D[11];
+            for (int i = 0; i < levels.Length; i++)
+            {
+                levels[i] = Level("RGBR");
+            }
+            StartLevels(levels);
+            for (int i = 0; i < 10; i++)
+            {
+                ClearRgbr();
+            }
+            Assert.Equal("Level 11", Text("LevelText"));
+        }
+
+        [Fact]
         public void OnlyOpaqueClearlyRedGreenOrBluePixelsGiveCubesCountedFromTheBottomLeft()
         {
             StartLevels(Level(

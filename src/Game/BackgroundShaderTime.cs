@@ -31,6 +31,7 @@ namespace Landador.Game
 
         float time;
         Tween tween;
+        Tween waveHeightTween;
 
         // Start is called before the first frame update
         void Start()
@@ -61,6 +62,7 @@ namespace Landador.Game
             {
                 tween.Stop();
             }
+            waveHeightTween.Stop();
             EventMgr.Inst.Unregister(EventEnum.PlayerInteract, OnPlayerInteract);
             EventMgr.Inst.Unregister<System.Action>(EventEnum.PlayLevelModeAnimation, OnPlayLevelModeAnimation);
             EventMgr.Inst.Unregister(EventEnum.GameStart, OnGameStart);
@@ -81,9 +83,10 @@ namespace Landador.Game
         {
             Tween.Alpha(blur, blurAlphaOnStart, blurAlphaOnStartLevel);
             // The wave height tween starts from the material's current value, so a start
-            // interrupting a stop animates smoothly. These tweens are not tracked or stopped on
-            // destroy.
-            Tween.Custom(backgroundMaterial.GetFloat("_WaveHeight"), waveHeightOnStart, waveHeightOnStartLevel, (height) =>
+            // interrupting a stop animates smoothly. The wave height tween replaces the one before
+            // it and is stopped on destroy, so it never writes the shared material after the reset.
+            waveHeightTween.Stop();
+            waveHeightTween = Tween.Custom(backgroundMaterial.GetFloat("_WaveHeight"), waveHeightOnStart, waveHeightOnStartLevel, (height) =>
             {
                 backgroundMaterial.SetFloat("_WaveHeight", height);
             });
@@ -92,7 +95,8 @@ namespace Landador.Game
         private void OnGameStop()
         {
             Tween.Alpha(blur, blurAlphaOnDefault, blurAlphaOnStartLevel);
-            Tween.Custom(backgroundMaterial.GetFloat("_WaveHeight"), waveHeightOnDefault, waveHeightOnStartLevel, (height) =>
+            waveHeightTween.Stop();
+            waveHeightTween = Tween.Custom(backgroundMaterial.GetFloat("_WaveHeight"), waveHeightOnDefault, waveHeightOnStartLevel, (height) =>
             {
                 backgroundMaterial.SetFloat("_WaveHeight", height);
             });

@@ -38,9 +38,9 @@ namespace Landador.Game.UI
         {
             foreach (var text in levelTexts)
             {
-                // Replaces the last character of the current text with the one-based level number.
-                // Level index 9 shows "10". The text must be non-empty.
-                text.text = $"{text.text[..^1]}{GG.levelIndex + 1}";
+                // Replaces the digits at the end of the current text with the one-based level number.
+                // Level index 9 shows "10".
+                text.text = $"{text.text.TrimEnd("0123456789".ToCharArray())}{GG.levelIndex + 1}";
             }
         }
 
