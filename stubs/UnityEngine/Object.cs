@@ -203,7 +203,7 @@ namespace UnityEngine
         /// <summary>
         /// Calls the parameterless method of that name, public or not, as Unity calls its messages.
         /// </summary>
-        internal bool SendMessage(string method)
+        internal void SendMessage(string method)
         {
             if (!messages.TryGetValue((GetType(), method), out MethodInfo info))
             {
@@ -214,7 +214,6 @@ namespace UnityEngine
                 messages[(GetType(), method)] = info;
             }
             info?.Invoke(this, null);
-            return info != null;
         }
     }
 
