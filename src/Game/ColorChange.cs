@@ -24,7 +24,7 @@ namespace Landador.Game
 
             // curColorIndex is only changed through SetColor, so this getter always reports the
             // colour shown.
-            RegisterVar("colorType", () => { return (ColorType)(byte)curColorIndex; });
+            RegisterVar("colorType", () => { return (ColorType)curColorIndex; });
 
             Register("initColor", InitColor);
             Register("randomColor", OnRandomColor);
@@ -58,7 +58,7 @@ namespace Landador.Game
         private void OnRandomColor(ActorParams args)
         {
             // The int Range excludes its maximum, so the result is 0..Length-1.
-            ColorType colorType = (ColorType)(byte)(UnityEngine.Random.Range(0, colorSprites.Length));
+            ColorType colorType = (ColorType)UnityEngine.Random.Range(0, colorSprites.Length);
             SetColor(colorType);
         }
 
@@ -69,7 +69,7 @@ namespace Landador.Game
         {
             // Wraps around: with 4 sprites, index 3 steps to 0.
             int nextIndex = (this.curColorIndex + 1) % colorSprites.Length;
-            SetColor((ColorType)(byte)nextIndex);
+            SetColor((ColorType)nextIndex);
         }
 
         private void OnSetColor(ActorParams args)
