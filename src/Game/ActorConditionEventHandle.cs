@@ -29,8 +29,7 @@ namespace Landador.Game
         }
         public void RegisterResult(string eventName, ActorResultEvent action)
         {
-            actorValueEvents.TryGetValue(eventName, out ActorResultEvent handle);
-            // Assignment overwrites any earlier callback; the value looked up is not used.
+            // Assignment overwrites any earlier callback.
             actorValueEvents[eventName] = action;
         }
 

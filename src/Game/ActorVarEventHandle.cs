@@ -30,7 +30,6 @@ namespace Landador.Game
         }
         public void RegisterValue(string eventName, ActorVarEvent action)
         {
-            actorValueEvents.TryGetValue(eventName, out ActorVarEvent handle);
             actorValueEvents[eventName] = action;
         }
 

@@ -30,7 +30,7 @@ namespace Landador.Game
         /// </summary>
         public FloatProperty CreateFloatProperty(string propertyName, float val, System.Action<float> onValueChanged = null)
         {
-            var property = GetProperty<FloatProperty>(propertyName);
+            FloatProperty property;
             if (properties.TryGetValue(propertyName, out var p))
             {
                 property = p as FloatProperty;
@@ -50,7 +50,7 @@ namespace Landador.Game
         /// </summary>
         public BoolProperty CreateBoolProperty(string propertyName, bool val, System.Action<bool> onValueChanged = null)
         {
-            var property = GetProperty<BoolProperty>(propertyName);
+            BoolProperty property;
 
             if (properties.TryGetValue(propertyName, out var p))
             {
