@@ -8,19 +8,19 @@ namespace Landador.Game
     /// </summary>
     public class ActorConditionEventHandle
     {
-        private Dictionary<string, ActorResultEvent> actorValueEvents;
+        private Dictionary<string, ActorResultEvent> actorResultEvents;
 
-        public int Count { get => actorValueEvents.Count; }
+        public int Count { get => actorResultEvents.Count; }
         public ActorConditionEventHandle()
         {
-            actorValueEvents = new Dictionary<string, ActorResultEvent>();
+            actorResultEvents = new Dictionary<string, ActorResultEvent>();
         }
         /// <summary>
         /// 条件验证
         /// </summary>
         public object GetResult(string eventName, object[] args)
         {
-            if (actorValueEvents.TryGetValue(eventName, out ActorResultEvent handle))
+            if (actorResultEvents.TryGetValue(eventName, out ActorResultEvent handle))
             {
                 // An unknown name returns null, which callers turn into a default value.
                 return handle(new ActorParams(args));
@@ -30,14 +30,14 @@ namespace Landador.Game
         public void RegisterResult(string eventName, ActorResultEvent action)
         {
             // Assignment overwrites any earlier callback.
-            actorValueEvents[eventName] = action;
+            actorResultEvents[eventName] = action;
         }
 
         public void UnregisterResult(string eventName)
         {
-            if (actorValueEvents.TryGetValue(eventName, out ActorResultEvent handle))
+            if (actorResultEvents.TryGetValue(eventName, out ActorResultEvent handle))
             {
-                actorValueEvents.Remove(eventName);
+                actorResultEvents.Remove(eventName);
             }
         }
 
