@@ -75,7 +75,7 @@ namespace Landador.Game
             }
         }
 
-        private void StartGame(Landador.Game.GameModeType gameMode)
+        private void StartGame(GameModeType gameMode)
         {
             gameStarted = true;
             gameModeType = gameMode;
@@ -105,7 +105,7 @@ namespace Landador.Game
         /// </summary>
         private GameProcess CreateGameProcess(GameModeType gameModeType)
         {
-            GameProcess process = null; ;
+            GameProcess process = null;
             switch(gameModeType)
             {
                 case GameModeType.Survival:

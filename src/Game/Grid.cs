@@ -193,7 +193,7 @@ namespace Landador.Game
             Vector2Int grid = args.Get<Vector2Int>(0);
             // Cells are unit sized; even dimensions add 0.5 so that cell centres straddle the
             // transform origin.
-            Vector2 offset = new Vector3(WidthOffset(), HeightOffset(), 0.0f);
+            Vector2 offset = new Vector2(WidthOffset(), HeightOffset());
             return (Vector2)grid + offset;
         }
 

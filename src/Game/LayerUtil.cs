@@ -30,7 +30,7 @@ namespace Landador.Game
         public static LayerMask GetInteractLayerMask()
         {
             // The bits are distinct, so addition equals OR: 1 + 1024 = 1025.
-            return (1 << LayerUtil.Default) + (1 << LayerUtil.Interact);
+            return (1 << Default) + (1 << Interact);
         }
 
         /// <summary>
