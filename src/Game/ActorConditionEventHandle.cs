@@ -35,10 +35,7 @@ namespace Landador.Game
 
         public void UnregisterResult(string eventName)
         {
-            if (actorResultEvents.TryGetValue(eventName, out ActorResultEvent handle))
-            {
-                actorResultEvents.Remove(eventName);
-            }
+            actorResultEvents.Remove(eventName);
         }
 
     }

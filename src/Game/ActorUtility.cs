@@ -200,25 +200,10 @@ namespace Landador.Game
         {
             // Drops all four registries for the object in one go, without calling any handler and
             // regardless of the names registered.
-            if (actorEventHandles.TryGetValue(gameObject, out ActorEventHandle handles))
-            {
-                actorEventHandles.Remove(gameObject);
-            }
-
-            if (actorVarEventHandles.TryGetValue(gameObject, out ActorVarEventHandle varHandles))
-            {
-                actorVarEventHandles.Remove(gameObject);
-            }
-
-            if (actorResultEventHandles.TryGetValue(gameObject, out ActorConditionEventHandle resultHandles))
-            {
-                actorResultEventHandles.Remove(gameObject);
-            }
-
-            if (actorPropertyMgrs.TryGetValue(gameObject, out PropertyMgr prtyMgr))
-            {
-                actorPropertyMgrs.Remove(gameObject);
-            }
+            actorEventHandles.Remove(gameObject);
+            actorVarEventHandles.Remove(gameObject);
+            actorResultEventHandles.Remove(gameObject);
+            actorPropertyMgrs.Remove(gameObject);
 
         }
 

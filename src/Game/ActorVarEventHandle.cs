@@ -35,10 +35,7 @@ namespace Landador.Game
 
         public void UnregisterValue(string eventName)
         {
-            if (actorValueEvents.TryGetValue(eventName, out ActorVarEvent handle))
-            {
-                actorValueEvents.Remove(eventName);
-            }
+            actorValueEvents.Remove(eventName);
         }
 
 
