@@ -55,22 +55,22 @@ namespace Landador.Event
 
         public void Dispatch(EventEnum eventEnum)
         {
-            (Get(eventEnum) as Action)?.Invoke();
+            (events.GetValueOrDefault(eventEnum) as Action)?.Invoke();
         }
 
         public void Dispatch<T>(EventEnum eventEnum, T arg)
         {
-            (Get(eventEnum) as Action<T>)?.Invoke(arg);
+            (events.GetValueOrDefault(eventEnum) as Action<T>)?.Invoke(arg);
         }
 
         public void Dispatch<T1, T2>(EventEnum eventEnum, T1 arg1, T2 arg2)
         {
-            (Get(eventEnum) as Action<T1, T2>)?.Invoke(arg1, arg2);
+            (events.GetValueOrDefault(eventEnum) as Action<T1, T2>)?.Invoke(arg1, arg2);
         }
 
         public void Dispatch<T1, T2, T3, T4>(EventEnum eventEnum, T1 arg1, T2 arg2, T3 arg3, T4 arg4)
         {
-            (Get(eventEnum) as Action<T1, T2, T3, T4>)?.Invoke(arg1, arg2, arg3, arg4);
+            (events.GetValueOrDefault(eventEnum) as Action<T1, T2, T3, T4>)?.Invoke(arg1, arg2, arg3, arg4);
         }
 
         private void Add(EventEnum eventEnum, Delegate handler)
@@ -96,12 +96,6 @@ namespace Landador.Event
                     events[eventEnum] = rest;
                 }
             }
-        }
-
-        private Delegate Get(EventEnum eventEnum)
-        {
-            events.TryGetValue(eventEnum, out Delegate handlers);
-            return handlers;
         }
     }
 }
